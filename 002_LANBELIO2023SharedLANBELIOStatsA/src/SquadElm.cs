@@ -1,7 +1,7 @@
-using System = global::System;
-
 namespace LANBELIO2023.Shared.LANBELIOStatsApiClient
 {
+    using System = global::System;
+
     [System.CodeDom.Compiler.GeneratedCode("NJsonSchema", "13.19.0.0 (NJsonSchema v10.9.0.0 (Newtonsoft.Json v13.0.0.0))")]
     public class SquadElm 
     {

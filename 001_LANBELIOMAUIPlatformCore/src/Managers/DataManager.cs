@@ -30,6 +30,7 @@ public class DataManager
         var apiPath = devApiUrl;
         System.Console.WriteLine("LIVE API");
         apiPath = apiLiveUrl;
+        if (Environment.GetEnvironmentVariable("LANBELIO_API_URL") is { Length: > 0 } localApiUrl) apiPath = localApiUrl;
         DD.DL("Error Reporting Online");
 
         _pk = "YOUR_API_TOKEN".ToLower();

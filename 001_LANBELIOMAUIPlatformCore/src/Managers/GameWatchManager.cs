@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System;
 using System.Linq;
 using LANBELIO.MAUI.Platform.Core.Database.DatabaseEntity;
-using LANBELIO.MAUI.Platform.Core.Extensions;
 using LANBELIO.MAUI.Platform.Core.Interfaces;
 
 namespace LANBELIO.MAUI.Platform.Core.Managers

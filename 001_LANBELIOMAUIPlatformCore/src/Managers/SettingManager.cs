@@ -1,4 +1,3 @@
-using Syncfusion.Licensing;
 using System.Threading.Tasks;
 using System;
 using LANBELIO.MAUI.Platform.Core.Database;

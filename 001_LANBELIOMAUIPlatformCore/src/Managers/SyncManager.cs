@@ -2,8 +2,6 @@ using System.Diagnostics;
 using System.Formats.Tar;
 using System.IO.Compression;
 using System.Net.Http.Json;
-using Mindscape.Raygun4Net;
-using Mindscape.Raygun4Net.Messages;
 using Newtonsoft.Json.Linq;
 using SQLite;
 using LANBELIO.MAUI.Platform.Core.Database;
@@ -28,6 +26,11 @@ public class SyncManager
 
 	private const int syncGapHours = 2;
 	private const int syncRetryGapMins = 2;
+
+	/// <summary>
+	/// The setting's LastSync as this manager last read or wrote it.
+	/// </summary>
+	private DateTime _lastSync;
 
 
 	public SyncManager(SettingManager settingManager,
@@ -61,6 +64,7 @@ public class SyncManager
 		var setting = await _settingManager.GetSetting();
 		DD.DL(
 			$"[SyncData] GetSetting completed in {stopwatch.ElapsedMilliseconds} ms");
+		_lastSync = setting.LastSync;
 
 		bool syncReady = await IsSyncReadyAsync();
 		DD.DL(
@@ -105,6 +109,7 @@ public class SyncManager
 			if (syncOutcome && syncData != null)
 			{
 				setting.LastSync = DateTime.UtcNow;
+				_lastSync = setting.LastSync;
 				setting.LastSyncServer = syncData.ServerTimeSync;
 				await _settingManager.Update(setting);
 
@@ -159,6 +164,23 @@ public class SyncManager
 		}
 
 		return false;
+	}
+
+	/// <summary>
+	/// True once a sync has completed, in this run or an earlier one (same rule as
+	/// IsFirstEverSyncAsync).
+	/// </summary>
+	public bool IsInitialDataSynced()
+	{
+		return _lastSync >= new DateTime(2000, 1, 1).Date.AddDays(7);
+	}
+
+	/// <summary>
+	/// True when the last completed sync is less than a day old, so the stored data covers today.
+	/// </summary>
+	public bool HasFullDayCompleted()
+	{
+		return DateTime.UtcNow - _lastSync < TimeSpan.FromDays(1);
 	}
 
 	public Task<VersionInfo> CheckVersion(float versionNo)

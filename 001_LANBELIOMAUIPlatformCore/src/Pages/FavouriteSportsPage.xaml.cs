@@ -1,7 +1,5 @@
-using LANBELIO._2023.Shared;
 using LANBELIO.MAUI.Platform.Core.SubViewModels;
 using LANBELIO.MAUI.Platform.Core.ViewModels;
-using LANBELIO.MAUI.Shared.UIBase;
 namespace LANBELIO.MAUI.Platform.Core.Pages
 {
     public partial class FavouriteSportsPage : ContentPage 

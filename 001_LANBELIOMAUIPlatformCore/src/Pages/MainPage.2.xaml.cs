@@ -1,5 +1,3 @@
-using LANBELIO.MAUI.Shared.Core.Controls;
-using LANBELIO.MAUI.Shared.Core.Views;
 using LANBELIO.MAUI.Platform.Core.Controls;
 using View = Microsoft.Maui.Controls.BindableObject;
 using FreshMvvm;
@@ -8,7 +6,7 @@ namespace LANBELIO.MAUI.Platform.Core.Pages;
 
 public partial class MainPage : ContentPage
 {
-    private static DataTemplate CreateGameRowTemplate()
+    private static DataTemplate CreateGameRow2Template()
     {
         // The factory runs once per created cell, so each row gets its own GameCoreRow2 instance.
         return new DataTemplate(() =>

@@ -74,7 +74,7 @@ namespace LANBELIO.MAUI.Platform.Core.Pages {
             // Page content
             var rootGrid = new Grid();
             rootGrid.SetValue(View.MarginProperty, new Thickness(0));
-            rootGrid.SetValue(Layout.PaddingProperty, new Thickness(0));
+            rootGrid.SetValue(Microsoft.Maui.Controls.Layout.PaddingProperty, new Thickness(0));
             rootGrid.SetValue(VisualElement.BackgroundColorProperty, Colors.Transparent);
             rootGrid.Add(new BackgroundImage());
 
@@ -96,7 +96,7 @@ namespace LANBELIO.MAUI.Platform.Core.Pages {
 
             // Filter bar
             GameFiltersGrid.SetValue(View.MarginProperty, new Thickness(0));
-            GameFiltersGrid.SetValue(Layout.PaddingProperty, new Thickness(18, 8, 18, 8));
+            GameFiltersGrid.SetValue(Microsoft.Maui.Controls.Layout.PaddingProperty, new Thickness(18, 8, 18, 8));
             GameFiltersGrid.SetDynamicResource(VisualElement.BackgroundColorProperty, "LanbelioGreen");
             GameFiltersGrid.SetValue(VisualElement.HeightRequestProperty, 50d);
             GameFiltersGrid.SetValue(View.VerticalOptionsProperty, LayoutOptions.End);

@@ -253,7 +253,7 @@ namespace LANBELIO.MAUI.Platform.Core.Services
                 else
                 {
                     // Include the package and SKU
-                    url = $"https://play.google.com/store/account/subscriptions?sku={sku}&package={AppInfo.PackageName}";
+                    url = $"https://play.google.com/store/account/subscriptions?sku={sku}&package={Microsoft.Maui.ApplicationModel.AppInfo.PackageName}";
                 }
             }
 

@@ -1,7 +1,5 @@
 using LANBELIO2023.Shared;
-using static LANBELIO2023.Shared.Constants;
 using LANBELIO.MAUI.Platform.Core.Shared;
-using CommunityToolkit.Maui.Views;
 using FreshMvvm;
 
 namespace LANBELIO.MAUI.Platform.Core.ViewModels
@@ -9,7 +7,7 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
     /// <summary>
     /// Has no state or commands of its own.
     /// </summary>
-    public class EmptyStartUpTestPageViewModel : ViewModelBase
+    public class EmptyStartUpTestPageViewModel : BaseViewModel
     {
         public EmptyStartUpTestPageViewModel()
         {

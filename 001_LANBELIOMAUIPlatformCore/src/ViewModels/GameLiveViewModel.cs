@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
 using Android.Content;
-using Android.Media;
 using Android.Net;
 using LANBELIO.MAUI.Platform.Core.Managers;
 using LANBELIO.MAUI.Platform.Core.Shared;

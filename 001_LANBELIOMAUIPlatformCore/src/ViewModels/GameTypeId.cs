@@ -1,9 +1,7 @@
-using Raygun4Maui;
 using Syncfusion.Maui.ListView;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using FreshMvvm;
-using LANBELIO2023.Shared.Services;
 using LANBELIO.MAUI.Platform.Core.Interfaces;
 using LANBELIO.MAUI.Platform.Core.Services;
 

@@ -7,12 +7,10 @@ using CommunityToolkit.Maui.Core;
 using LANBELIO.MAUI.Platform.Core.Animations;
 using LANBELIO.MAUI.Platform.Core.Database.DatabaseEntity;
 using LANBELIO.MAUI.Platform.Core.Managers;
-using LANBELIO.MAUI.Platform.Core.Models;
 using LANBELIO.MAUI.Platform.Core.Services;
 using LANBELIO.MAUI.Platform.Core.Shared;
 using LANBELIO.MAUI.Platform.Core.SubViewModels;
 using LANBELIO2023.Shared;
-using ApiResponse = LANBELIO.MAUI.Platform.Core.Models.ApiResponse;
 
 
 namespace LANBELIO.MAUI.Platform.Core.ViewModels;

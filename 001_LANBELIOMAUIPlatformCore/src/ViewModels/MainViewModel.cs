@@ -10,7 +10,6 @@ using Microsoft.Maui.Devices;
 using Microsoft.Maui.Networking;
 using LANBELIO.MAUI.Platform.Core.Animations;
 using LANBELIO.MAUI.Platform.Core.Database.DatabaseEntity;
-using LANBELIO.MAUI.Platform.Core.Helpers;
 using LANBELIO.MAUI.Platform.Core.Managers;
 using LANBELIO.MAUI.Platform.Core.Services;
 using LANBELIO.MAUI.Platform.Core.Shared;
@@ -1278,6 +1277,18 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
 
                 DateSelectRefresh(games);
 
+                StatsAppRefreshes = (await _settingManager.AddAppRefreshed()).ToString();
+                if (await _upsellService.ShowReview())
+                {
+                    StatsShowReview = true;
+                    await _upsellService.ReviewAsked();
+                }
+                else if (await _upsellService.ShowSubs())
+                {
+                    StatsShowSubs = true;
+                    await _upsellService.SubsAsked();
+                }
+
                 partialStopwatch.Stop();
                 DD.DL($"TX: Game loading and UX refresh took {partialStopwatch.ElapsedMilliseconds}ms");
 
@@ -1438,6 +1449,7 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
         {
 
             _gameFilter = new GameFilter();
+            _gameFilter.RemoveEarlier = _setting.RemoveBefore;
 
             if (DateSelectedItem != null)
             {
@@ -1584,107 +1596,16 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
             }
         }
         /// <summary>
-        /// Existing row view-models are reused by GameId so their state survives a refresh; only
-        /// new games get fresh view-models. A reused row keeps its old fields, and only
-        /// ChannelsListString is rewritten for unlocked games.
+        /// Rebuilds the rows: a date header before the first game of each local day, then one row
+        /// per game, locked past the lockdown days unless subscribed or unlocked by a reward.
         /// </summary>
         private async Task ParseGames(List<Game> games)
         {
-            var currentGameList = GameCollection.ToList();
             GameCollection.Clear();
 
-            foreach (var game in games)
+            var unlocked = _subscribed || _adsService.AdTimeLeftSeconds > 0;
+            foreach (var item in await GameCoreRows.Build(this, games, _sportManager, _setting, unlocked, _gameChannelCache))
             {
-
-
-
-                var localTime = game.GameDateTime.WithSettingOffset(_setting);
-
-                GameCoreSubViewModel item;
-
-                if (!game.GameLocked)
-                {
-                    // A missing score shows as 0, e.g. a null home score with an away score of 2
-                    // gives "0 - 2". It is only used when HalftimeScoreFull is missing or blank
-                    // after trimming.
-                    var scoreString = $"{game.HomeScore ?? 0} - {game.AwayScore ?? 0}";
-                    item = new GameCoreSubViewModel(
-                        StringBuilderTemplate.Default,
-                        string.IsNullOrEmpty(game.HomeLogoFilePath) ? "mtunknown" : game.HomeLogoFilePath,
-                        string.IsNullOrEmpty(game.AwayLogoFilePath) ? "mtunknown" : game.AwayLogoFilePath,
-                        string.IsNullOrEmpty(game.CompLogoFilePath) ? "sportsofficial" : game.CompLogoFilePath,
-                        $" {localTime.ToString("ddd dd MMM")}",
-                        localTime.ToString("hh:mm tt"),
-                        Games.LiveScoreClock(game.StartTime, game.GameDateTime, game.HomeScore, game.AwayScore),
-                        game.HalftimeScoreFull.NullSafeTrim() ?? scoreString,
-                        string.IsNullOrEmpty(game.SportLogoFileName) ? "mtunknown" : game.SportLogoFileName,
-                        "N/A",
-                        "N/A",
-                        string.IsNullOrEmpty(game.CountryPath) ? "mtunknown" : game.CountryPath,
-                        708);
-                    if (currentGameList.Any(x => x.GameId == game.Id.ToString()))
-                    {
-                        item = currentGameList.First(x => x.GameId == game.Id.ToString());
-                    }
-                    else
-                    {
-                        item.HomeTeamName = game.Home;
-                        item.AwayTeamName = game.Away;
-                        item.CompetitionName = game.Competition;
-                        item.GameId = game.Id.ToString();
-                        item.AdLocked = game.GameLocked;
-                        item.RowType = item.AdLocked ? GameCoreRowType.GameLocked : GameCoreRowType.Default;
-                        item.ScoreString = scoreString;
-                        item.DurationString = "N/A";
-                        item.VenueString = "N/A";
-                        item.CommandHandler = this;
-                        item.RowHeight = AppInfo.Current.DefaultRowHeight;
-                    }
-
-                    if (game.RadioMode)
-                    {
-                        StringBuilder channelString = new();
-                        channelString.Append("Radio Only ");
-                        channelString.Append(StreamingData.ListingStringFromStreaming(game.StreamingsDto));
-                        item.ChannelsListString = channelString.ToString();
-                    }
-                    else
-                    {
-                        item.ChannelsListString = StreamingData.ListingStringFromStreaming(game.StreamingsDto);
-                    }
-                }
-                else
-                {
-                    item = new GameCoreSubViewModel(
-                        StringBuilderTemplate.GameLocked,
-                        string.IsNullOrEmpty(game.HomeLogoFilePath) ? "mtunknown" : game.HomeLogoFilePath,
-                        string.IsNullOrEmpty(game.AwayLogoFilePath) ? "mtunknown" : game.AwayLogoFilePath,
-                        string.IsNullOrEmpty(game.CompLogoFilePath) ? "sportsofficial" : game.CompLogoFilePath,
-                        $" {localTime.ToString("ddd dd MMM")}",
-                        localTime.ToString("hh:mm tt"),
-                        _gameManager.GetHomeWinningFlagRound(game.HomeScore, game.AwayScore),
-                        _gameManager.GetWinningFlagRound(game.HomeScore,game.AwayScore),
-                        string.IsNullOrEmpty(game.CompLogoFilePath) ? "sportsofficial" : game.CompLogoFilePath,
-                        $"Round {game.Roundnum}",
-                        game.Black.ToString() + "/" + game.Blackam.ToString(),
-                        string.IsNullOrEmpty(game.CountryPath) ? "mtunknown" : game.CountryPath,
-                        270
-                        );
-
-                    if (currentGameList.Any(x => x.GameId == game.Id.ToString()))
-                    {
-                        item = currentGameList.First(x => x.GameId == game.Id.ToString());
-                    }
-                    else
-                    {
-                        item.GameId = game.Id.ToString();
-                        item.AdLocked = game.GameLocked;
-                        item.RowType = item.AdLocked ? GameCoreRowType.GameLocked : GameCoreRowType.Default;
-                        item.CommandHandler = this;
-                    }
-                }
-
-
                 DD.T("Game Type");
                 DD.T(item.RowType.ToString());
 

@@ -12,6 +12,7 @@ using LANBELIO.MAUI.Platform.Core.Database.DatabaseEntity;
 using LANBELIO.MAUI.Platform.Core.Managers;
 using LANBELIO.MAUI.Platform.Core.Services;
 using LANBELIO.MAUI.Platform.Core.Shared;
+using AppInfo = LANBELIO.MAUI.Platform.Core.Shared.AppInfo;
 
 namespace LANBELIO.MAUI.Platform.Core.ViewModels;
 

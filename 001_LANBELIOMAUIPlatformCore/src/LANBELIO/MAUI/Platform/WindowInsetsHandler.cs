@@ -1,6 +1,7 @@
 using AndroidX.Core.Graphics;
 using AndroidX.Core.View;
 using Android.Views;
+using View = Android.Views.View;
 
 namespace LANBELIO.MAUI.Platform;
 

@@ -1,6 +1,8 @@
 using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
+using LANBELIO.MAUI.Platform.Core.Controls;
+using LANBELIO.MAUI.Platform.Core.SubViewModels;
 using LANBELIO.MAUI.Platform.Core.ViewModels;
 
 namespace LANBELIO.MAUI.Platform.DesignTemplates;
@@ -180,5 +182,56 @@ public partial class GameCoreDesign : ContentPage
 		button.SetBinding(ImageButton.CommandProperty, "SportsFilterCommand");
 		button.SetBinding(ImageButton.SourceProperty, imagePath);
 		return button;
+	}
+
+	private Grid GameFiltersGrid;
+	private Grid SportSelectGrid;
+	private Grid DateSelectGrid;
+
+	private sealed class CoreRowTemplate
+	{
+		internal GameCoreDesign root;
+
+		internal object LoadDataTemplate() => new ViewCell { View = new GameCoreRow() };
+	}
+
+	private sealed class DateHeaderTemplate
+	{
+		internal GameCoreDesign root;
+
+		internal object LoadDataTemplate() => new ViewCell { View = new GameCoreDateHeader() };
+	}
+
+	private sealed class CoreRowLockedTemplate
+	{
+		internal GameCoreDesign root;
+
+		internal object LoadDataTemplate() => new ViewCell { View = new GameCoreRowLocked() };
+	}
+
+	private sealed class SportRowTemplate
+	{
+		internal GameCoreDesign root;
+
+		internal object LoadDataTemplate()
+		{
+			var icon = new Image { WidthRequest = 30, Margin = 5 };
+			icon.SetBinding(Image.SourceProperty, nameof(SportSubViewModel.Image), BindingMode.OneTime);
+			var name = new Label { TextColor = Colors.White, VerticalOptions = LayoutOptions.Center, FontSize = 14 };
+			name.SetBinding(Label.TextProperty, nameof(SportSubViewModel.Name), BindingMode.OneTime);
+			return new ViewCell { View = new HorizontalStackLayout { Children = { icon, name } } };
+		}
+	}
+
+	private sealed class DateRowTemplate
+	{
+		internal GameCoreDesign root;
+
+		internal object LoadDataTemplate()
+		{
+			var date = new Label { TextColor = Colors.White, VerticalOptions = LayoutOptions.Center, FontSize = 14, Margin = 5 };
+			date.SetBinding(Label.TextProperty, nameof(DateSelectSubViewModel.DateText), BindingMode.OneTime);
+			return new ViewCell { View = date };
+		}
 	}
 }
