@@ -5,9 +5,3 @@ namespace Java.Lang
     /// <summary>Base class of Java-backed objects (here: an ordinary .NET object).</summary>
     public class Object { }
 }
-
-namespace Java.Util
-{
-    // Only so the app's `using Java.Util;` resolves; the app uses nothing in it.
-    internal static class JavaUtilNamespaceAnchor { }
-}

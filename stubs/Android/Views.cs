@@ -18,19 +18,6 @@ namespace Android.Views
         }
     }
 }
-
-namespace Android.Widget
-{
-    // Only so the app's `using Android.Widget;` resolves; the app uses nothing in it.
-    internal static class AndroidWidgetNamespaceAnchor { }
-}
-
-namespace Android.Media
-{
-    // Only so the app's `using Android.Media;` resolves; the app uses nothing in it.
-    internal static class AndroidMediaNamespaceAnchor { }
-}
-
 namespace AndroidX.Core.Graphics
 {
     public sealed class Insets

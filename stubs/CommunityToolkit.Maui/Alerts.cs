@@ -5,13 +5,6 @@ namespace CommunityToolkit.Maui.Core
 {
     public enum ToastDuration { Short, Long }
 }
-
-namespace CommunityToolkit.Maui.Views
-{
-    // Only so the app's `using CommunityToolkit.Maui.Views;` resolves; the app uses nothing in it.
-    internal static class ViewsNamespaceAnchor { }
-}
-
 namespace CommunityToolkit.Maui.Alerts
 {
     using CommunityToolkit.Maui.Core;

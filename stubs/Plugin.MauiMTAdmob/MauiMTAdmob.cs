@@ -130,9 +130,3 @@ namespace Plugin.MauiMTAdmob
         }
     }
 }
-
-namespace Plugin.MauiMtAdmob.Controls
-{
-    // Only so the app's `using Plugin.MauiMtAdmob.Controls;` resolves; the app uses nothing in it.
-    internal static class ControlsNamespaceAnchor { }
-}

@@ -74,9 +74,3 @@ namespace Syncfusion.Maui.ListView
         }
     }
 }
-
-namespace Syncfusion.Licensing
-{
-    // Only so the app's `using Syncfusion.Licensing;` resolves; no licence calls are made or offered.
-    internal static class LicensingNamespaceAnchor { }
-}

@@ -253,7 +253,8 @@ public class DataManager
         var adSettings = new LANBELIO.MAUI.Shared.Models.AdSettingsDto()
         {
             AdsSystemOn = res.AdsSystemOn,
-            TimeSecondsPerRewardAd = res.TimeSecondsPerRewardAd
+            TimeSecondsPerRewardAd = res.TimeSecondsPerRewardAd,
+            AdUnitRewarded = res.AdUnitRewarded
         };
         return adSettings;
     }

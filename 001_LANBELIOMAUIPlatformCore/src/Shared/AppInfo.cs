@@ -54,10 +54,10 @@ namespace LANBELIO.MAUI.Platform.Core.Shared
                 return Current.LockdownSports.FootballDays;
 
             if (sportId == 2)
-                return Current.LockdownSports.RugbyUnionDays;
+                return Current.LockdownSports.RugbyLeagueDays;
 
             if (sportId == 3)
-                return Current.LockdownSports.RugbyLeagueDays;
+                return Current.LockdownSports.RugbyUnionDays;
 
             if (sportId == 4)
                 return Current.LockdownSports.CricketDays;

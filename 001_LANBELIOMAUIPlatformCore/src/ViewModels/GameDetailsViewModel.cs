@@ -8,7 +8,6 @@ using System.Timers;
 using System.Windows.Input;
 using Android.Content;
 using Android.Provider;
-using Java.Util;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
 using LANBELIO.MAUI.Platform.Core.Database.DatabaseEntity;

@@ -4,7 +4,6 @@ using View = Android.Views.View;
 namespace LANBELIO.MAUI.Platform;
 
 using System;
-using Android.Widget;
 using AndroidX.Core.View;
 using Java.Lang;
 
