@@ -59,6 +59,7 @@ public static class Program
 
         Toast.Shown += text => Shown($"[Toast] {text}");
         Snackbar.Shown += text => Shown($"[Snackbar] {text}");
+        Android.App.Activity.Started += Shown;
         HostStandIns.AnswerActionSheet = (title, options) =>
             Answer($"[action sheet] {title}: {string.Join(" | ", options)}", options);
         HostStandIns.AnswerAlert = (title, message, accept, cancel) =>

@@ -15,6 +15,9 @@ namespace Android.App
             get { lock (_started) return _started.ToArray(); }
         }
 
+        /// <summary>Raised with the printed line of each intent started, so a host can show it.</summary>
+        public static event System.Action<string> Started;
+
         public void StartActivity(Android.Content.Intent intent) => Record(intent, "StartActivity");
 
         public void StartActivityForResult(Android.Content.Intent intent, int requestCode) =>
@@ -24,7 +27,9 @@ namespace Android.App
         {
             System.ArgumentNullException.ThrowIfNull(intent);
             lock (_started) _started.Add(intent);
-            System.Console.WriteLine($"[Activity] {how}: {intent}");
+            var line = $"[Activity] {how}: {intent}";
+            System.Console.WriteLine(line);
+            Started?.Invoke(line);
         }
     }
 }

@@ -9,10 +9,58 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels;
 public class SubscribeViewModel : BaseViewModel
 {
     private string LocalPrice { get; set; } = "COST";
-    public string SubscribeButtonText { get; set; } = "";
-    public string Line1Text { get; set; } = "";
-    public string Line2Text { get; set; } = "";
-    public string Line3Text { get; set; } = "";
+    public string SubscribeButtonText
+    {
+        get => _subscribeButtonText;
+        set
+        {
+            if (_subscribeButtonText == value)
+                return;
+
+            _subscribeButtonText = value;
+            RaisePropertyChanged(() => SubscribeButtonText);
+        }
+    }
+
+    public string Line1Text
+    {
+        get => _line1Text;
+        set
+        {
+            if (_line1Text == value)
+                return;
+
+            _line1Text = value;
+            RaisePropertyChanged(() => Line1Text);
+        }
+    }
+
+    public string Line2Text
+    {
+        get => _line2Text;
+        set
+        {
+            if (_line2Text == value)
+                return;
+
+            _line2Text = value;
+            RaisePropertyChanged(() => Line2Text);
+        }
+    }
+
+    public string Line3Text
+    {
+        get => _line3Text;
+        set
+        {
+            if (_line3Text == value)
+                return;
+
+            _line3Text = value;
+            RaisePropertyChanged(() => Line3Text);
+        }
+    }
+
     public string WebSource { get; set; } = "";
 
     public bool ManageSubsVisible
@@ -42,6 +90,10 @@ public class SubscribeViewModel : BaseViewModel
     }
     
     private bool _manageSubsVisible;
+    private string _subscribeButtonText = "";
+    private string _line1Text = "";
+    private string _line2Text = "";
+    private string _line3Text = "";
     private bool _ackButtonVisible;
     private readonly SubscriptionService _subscriptionService;
     private readonly SettingManager _settingManager;
