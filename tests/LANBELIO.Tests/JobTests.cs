@@ -79,7 +79,7 @@ public class JobTests
         Assert.Equal("game_core_listing_sporticon_rugbyl_2x", main.SelectedSportImage);
     }
 
-    [Fact(Skip = "app bug: MainViewModel.OnSportsSelectedItemChanged (also SportsFilterCommand, FirstShowButtonCommand) saves the _setting read at the start of the last refresh, putting back the LastSync, LastSyncServer and StatAppRefreshed of before that refresh: the next refresh syncs everything again as a first-ever sync")]
+    [Fact]
     public async Task PickingASportKeepsTheSyncState()
     {
         using var run = new AppRun();
@@ -131,7 +131,7 @@ public class JobTests
         Assert.Equal(games, Games(main.GameCollection).Select(g => g.GameId));
     }
 
-    [Fact(Skip = "app bug: MainViewModel.Refresh clears NoDataVisible but never NoResultsFilterVisible (only UpdateNoResultsFilterView, run for an empty list, does), so the no-results view stays over the games once shown")]
+    [Fact]
     public async Task TurningTheFilterOffHidesTheNoResultsView()
     {
         using var run = new AppRun();
@@ -171,7 +171,7 @@ public class JobTests
 
     [Theory]
     [InlineData(-99)]
-    [InlineData(2, Skip = "app bug: GameDetailsViewModel.OnTimedEvent counts down to the kick-off moved by the time zone setting against DateTime.Now, so a zone other than the phone's shifts the countdown by the difference")]
+    [InlineData(2)]
     public async Task GameDetailsShowTimeZoneCountdownAndChannels(int timezone)
     {
         using var run = new AppRun();
@@ -447,7 +447,6 @@ public class JobTests
 
     [Theory]
     [InlineData(8)] // past the garbage collection's seven days
-    [InlineData(1, Skip = "app bug: SyncManager.DeleteOldGames selects through GameManager.GetGamesByFilter, whose FilterGameList drops every game before today, so games older than the cut-off are never deleted")]
     public async Task SyncRemovesOldGamesAndOldWatches(int daysAgo)
     {
         using var run = new AppRun();

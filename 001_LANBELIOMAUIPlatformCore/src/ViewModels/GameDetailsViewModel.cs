@@ -167,8 +167,7 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
         }
 
         /// <summary>
-        /// Kick-off moved by the user's offset setting; the countdown measures against this value,
-        /// not the raw game time.
+        /// Kick-off moved by the user's offset setting, for the date header.
         /// </summary>
         private DateTime _gmtLocalDateTime;
 
@@ -235,8 +234,6 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
 
                 var setting = await _settingManager.GetSetting();
 
-                // Set before the countdown timer starts, because OnTimedEvent reads it on every
-                // tick.
                 _gmtLocalDateTime = Game.GameDateTime.WithSettingOffset(setting);
 
                 GameStartTimeText = Game.GameTimeOffset;
@@ -329,9 +326,9 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
         /// </summary>
         private void OnTimedEvent(object sender, ElapsedEventArgs e)
         {
-            // DateTime.Now and the adjusted kick-off are compared as wall-clock values, so both
-            // must be on the same clock.
-            var timeSpan = _gmtLocalDateTime - DateTime.Now;
+            // The kick-off is stored in UTC, so it is compared with the UTC clock whatever time
+            // zone the setting shows it in.
+            var timeSpan = Game.GameDateTime - DateTime.UtcNow;
 
             // Cleared first so a game a day or more away shows no countdown at all.
             CountDownText = "";

@@ -1139,6 +1139,7 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
                 AppInfo.Current.CurrentGameCoreRowStyle = _setting.GameCoreDisplayType;
 
                 NoDataVisible = false;
+                NoResultsFilterVisible = false;
 
                 // Re-entry guard. It sits after the settings reload, so an overlapping call still
                 // refreshes _setting and the filter flags before it bails out; the finally block
@@ -1291,6 +1292,10 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
 
                 partialStopwatch.Stop();
                 DD.DL($"TX: Game loading and UX refresh took {partialStopwatch.ElapsedMilliseconds}ms");
+
+                // The sync and the counters above saved their own copies of the settings row; the
+                // filter and sport commands save _setting, so it is read again here.
+                _setting = await _settingManager.GetSetting();
 
                 DD.DL("TX: Refresh block ended");
             }
