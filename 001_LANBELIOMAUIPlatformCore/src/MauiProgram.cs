@@ -12,10 +12,7 @@ namespace LANBELIO.MAUI.Platform.Core;
 /// </summary>
 public static class MauiProgram
 {
-    /// <summary>
-    /// configureHost lets the hosting platform add its own services before the build.
-    /// </summary>
-    public static MauiApp CreateMauiApp(Action<MauiAppBuilder> configureHost = null)
+    public static MauiApp CreateMauiApp()
     {
         var builder = MauiApp.CreateBuilder();
         builder.UseMauiApp<App>();
@@ -46,8 +43,6 @@ public static class MauiProgram
         var assembly = typeof(MauiProgram).Assembly;
         foreach (var type in assembly.GetTypes().Where(t => !t.IsAbstract && (typeof(FreshMvvm.Maui.FreshBasePageModel).IsAssignableFrom(t) || typeof(Page).IsAssignableFrom(t)) && t.GetConstructors().Length > 0))
             services.AddTransient(type);
-
-        configureHost?.Invoke(builder);
 
         var app = builder.Build();
         ServiceHelper.Services = app.Services;
