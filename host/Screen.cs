@@ -1,3 +1,4 @@
+// Part of the host example (stands in for the Android host): prints the screen as text and keeps what "tap" can press.
 using System.Runtime.CompilerServices;
 using LANBELIO.MAUI.Platform.Core.Shared;
 
