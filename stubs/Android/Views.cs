@@ -34,11 +34,9 @@ namespace AndroidX.Core.Graphics
         public int Right { get; }
         public int Bottom { get; }
 
-        public static Insets Of(int left, int top, int right, int bottom) => new Insets(left, top, right, bottom);
-
         /// <summary>Per side, the larger of the two.</summary>
         public static Insets Max(Insets a, Insets b) =>
-            Of(System.Math.Max(a.Left, b.Left), System.Math.Max(a.Top, b.Top),
+            new Insets(System.Math.Max(a.Left, b.Left), System.Math.Max(a.Top, b.Top),
                System.Math.Max(a.Right, b.Right), System.Math.Max(a.Bottom, b.Bottom));
 
         public override string ToString() => $"Insets{{left={Left}, top={Top}, right={Right}, bottom={Bottom}}}";

@@ -18,9 +18,6 @@ public static partial class HostStandIns
 	/// <summary>Where the stand-ins print what the "phone" shows (URLs, e-mails, dialogs). Default Console.Out.</summary>
 	public static TextWriter Out { get; set; } = Console.Out;
 
-	/// <summary>URLs the app opened with Browser (in order).</summary>
-	public static List<string> OpenedUrls { get; } = new();
-
 	/// <summary>E-mails the app composed with Email (in order).</summary>
 	public static List<EmailMessage> Emails { get; } = new();
 
@@ -170,8 +167,6 @@ public static partial class HostStandIns
 	{
 		public Task<bool> OpenAsync(Uri uri, BrowserLaunchOptions options)
 		{
-			lock (Gate)
-				OpenedUrls.Add(uri.ToString());
 			Print($"[browser] open {uri} ({options?.LaunchMode})");
 			return Task.FromResult(true);
 		}

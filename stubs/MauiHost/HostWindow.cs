@@ -20,9 +20,6 @@ public static partial class HostStandIns
 	/// <summary>Answers an alert: (title, message, accept, cancel) => true for accept. Default: false (cancel).</summary>
 	public static Func<string, string, string, string, bool> AnswerAlert { get; set; }
 
-	/// <summary>Answers a prompt: (title, message) => the text typed (null = cancelled). Default: null.</summary>
-	public static Func<string, string, string> AnswerPrompt { get; set; }
-
 	/// <summary>One line per dialog shown, e.g. "ActionSheet 'Pick' [A|B|Cancel] -> A".</summary>
 	public static List<string> Dialogs { get; } = new();
 
@@ -55,14 +52,6 @@ public static partial class HostStandIns
 			AttachPage(container.CurrentPage, context);
 	}
 
-	/// <summary>Sends Appearing (OnAppearing + Appearing event, cascading to a container's current page), as the
-	/// platform does when a page comes on screen. MAUI ignores it unless the page is in a window of the app and has not
-	/// already appeared (the window's first page and NavigationPage pushes/pops get it from MAUI itself).</summary>
-	public static void SendAppearing(Page page) => page.SendAppearing();
-
-	/// <summary>Sends Disappearing (OnDisappearing + Disappearing event) to a page that has appeared.</summary>
-	public static void SendDisappearing(Page page) => page.SendDisappearing();
-
 	static void Record(string line)
 	{
 		lock (Gate)
@@ -85,8 +74,8 @@ public static partial class HostStandIns
 			inner.GetRequiredKeyedService(serviceType, serviceKey);
 	}
 
-	/// <summary>Implements the internal IAlertManagerSubscription (OnActionSheetRequested, OnAlertRequested,
-	/// OnPromptRequested, OnPageBusy): prints the dialog and completes its TaskCompletionSource.</summary>
+	/// <summary>Implements the internal IAlertManagerSubscription: prints an action sheet or alert and completes its
+	/// TaskCompletionSource (the app shows no prompt; OnPageBusy is ignored).</summary>
 	private class AlertProxy : DispatchProxy
 	{
 		protected override object Invoke(MethodInfo method, object[] args)
@@ -111,15 +100,6 @@ public static partial class HostStandIns
 						alert.SetResult(accepted);
 					}
 					catch (Exception e) { alert.Result.TrySetException(e); }
-					break;
-				case PromptArguments prompt:
-					try
-					{
-						var text = AnswerPrompt?.Invoke(prompt.Title, prompt.Message);
-						Record($"Prompt '{prompt.Title}': {prompt.Message} -> {text ?? "(cancelled)"}");
-						prompt.SetResult(text);
-					}
-					catch (Exception e) { prompt.Result.TrySetException(e); }
 					break;
 			}
 			return null;   // all members return void; OnPageBusy is ignored

@@ -36,7 +36,6 @@ namespace Plugin.MauiMTAdmob
 
         public event EventHandler OnRewardedLoaded;
         public event EventHandler<AdErrorEventArgs> OnRewardedFailedToLoad;
-        public event EventHandler OnRewardedOpened;
         public event EventHandler OnRewardedClosed;
         public event EventHandler<AdErrorEventArgs> OnRewardedFailedToShow;
         public event EventHandler<RewardEarnedEventArgs> OnUserEarnedReward;
@@ -101,13 +100,12 @@ namespace Plugin.MauiMTAdmob
                 return;
             }
             var shown = ad.Value;
-            Raise(() => OnRewardedOpened?.Invoke(this, EventArgs.Empty),
-                  () => { if (shown.EarnsReward) OnUserEarnedReward?.Invoke(this, new RewardEarnedEventArgs(shown.Amount, shown.Type)); },
+            Raise(() => { if (shown.EarnsReward) OnUserEarnedReward?.Invoke(this, new RewardEarnedEventArgs(shown.Amount, shown.Type)); },
                   () => OnRewardedClosed?.Invoke(this, EventArgs.Empty));
         }
 
         /// <summary>
-        /// Test hook: the next LoadRewarded succeeds and the following ShowRewarded opens the ad,
+        /// Test hook: the next LoadRewarded succeeds and the following ShowRewarded shows the ad,
         /// then raises OnUserEarnedReward (if <paramref name="earnsReward"/>) and OnRewardedClosed.
         /// </summary>
         public void GiveTestRewardedAd(bool earnsReward, int rewardAmount = 1, string rewardType = "reward")

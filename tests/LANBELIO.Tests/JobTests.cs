@@ -446,6 +446,7 @@ public class JobTests
     }
 
     [Theory]
+    [InlineData(1)] // before today: DeleteOldGames
     [InlineData(8)] // past the garbage collection's seven days
     public async Task SyncRemovesOldGamesAndOldWatches(int daysAgo)
     {

@@ -15,6 +15,8 @@ public class RuleTests : IClassFixture<RuleTests.App>
     public sealed class App : IDisposable
     {
         public AppRun Run { get; } = new(window: false);
+        // Made now, while HOME and LANBELIO_API_URL are this run's (a test's own AppRun changes them).
+        public App() { Run.Get<DataManager>(); Run.Get<LANBELIO.MAUI.Platform.Core.Interfaces.ICoreDatabaseService>(); }
         public void Dispose() => Run.Dispose();
     }
 

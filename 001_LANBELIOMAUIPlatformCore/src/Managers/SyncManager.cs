@@ -397,7 +397,7 @@ public class SyncManager
 			Gameend = DateTime.Now.Date.AddMinutes(-1)
 		};
 
-		var gamesToDelete = await _gameManager.GetGamesByFilter(filter);
+		var gamesToDelete = await _gameManager.GetItemsAsync(x => x.GameDateTime <= filter.Gameend);
 
 		await _gameManager.RunInTransactionAsync(conn =>
 		{
