@@ -2,7 +2,10 @@
 // the app with MauiProgram.CreateMauiApp, creates its window as the platform would, and shows the screen
 // as text. Commands, one a line on standard input:
 //   tap <text>   press the first visible button, image button ([img:<name>]), menu entry or list row whose
-//                text contains <text> (case-insensitive); for a switch, the label beside it
+//                text is <text>, else the first whose text contains it (case-insensitive); for a switch,
+//                the label beside it
+//   pull         pull down the page's list (its RefreshView starts refreshing)
+//   type <text>  type into the page's search bar (replacing its text; no text clears it)
 //   menu         open the flyout menu (the hamburger)
 //   back         the back button: closes the menu or pops the detail navigation page
 //   wait <secs>  wait
@@ -114,11 +117,26 @@ public static class Program
         switch (command)
         {
             case "tap":
-                var target = screen.Targets.FirstOrDefault(t => t.Text?.Contains(argument, StringComparison.OrdinalIgnoreCase) == true);
+                var target = screen.Targets.FirstOrDefault(t => string.Equals(t.Text?.Trim(), argument, StringComparison.OrdinalIgnoreCase))
+                    ?? screen.Targets.FirstOrDefault(t => t.Text?.Contains(argument, StringComparison.OrdinalIgnoreCase) == true);
                 if (target == null)
                     Print($"[host] nothing to tap matches '{argument}'");
                 else
                     target.Press();
+                break;
+            case "pull":
+                var refreshView = Visible<RefreshView>(window);
+                if (refreshView == null)
+                    Print("[host] nothing to pull on this page");
+                else
+                    refreshView.IsRefreshing = true;
+                break;
+            case "type":
+                var searchBar = Visible<SearchBar>(window);
+                if (searchBar == null)
+                    Print("[host] no search bar on this page");
+                else
+                    searchBar.Text = argument;
                 break;
             case "menu":
                 container.IsPresented = true;
@@ -133,10 +151,17 @@ public static class Program
                 Thread.Sleep(TimeSpan.FromSeconds(double.Parse(argument, System.Globalization.CultureInfo.InvariantCulture)));
                 break;
             default:
-                Print("[host] commands: tap <text> | menu | back | wait <seconds>");
+                Print("[host] commands: tap <text> | pull | type <text> | menu | back | wait <seconds>");
                 break;
         }
     }
+
+    /// <summary>The first view of that type on the page on screen that is visible with all its parents.</summary>
+    static T Visible<T>(Window window) where T : VisualElement =>
+        Screen.CurrentPage(window).GetVisualTreeDescendants().OfType<T>().FirstOrDefault(OnScreen);
+
+    static bool OnScreen(Element element) =>
+        element == null || element is not VisualElement { IsVisible: false } && OnScreen(element.Parent);
 
     /// <summary>Waits until the screen has not changed for SettleTime and nothing on it is busy (at most
     /// SettleLimit), then prints it.</summary>
