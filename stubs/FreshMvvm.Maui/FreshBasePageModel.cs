@@ -27,6 +27,11 @@ public class FreshBasePageModel : INotifyPropertyChanged
     {
     }
 
+    /// <summary>Raised each time the page goes from the screen.</summary>
+    protected virtual void ViewIsDisappearing(object sender, EventArgs e)
+    {
+    }
+
     protected virtual void RaisePropertyChanged([CallerMemberName] string propertyName = null)
     {
         PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
@@ -37,5 +42,6 @@ public class FreshBasePageModel : INotifyPropertyChanged
         CurrentPage = page;
         page.BindingContext = this;
         page.Appearing += ViewIsAppearing;
+        page.Disappearing += ViewIsDisappearing;
     }
 }

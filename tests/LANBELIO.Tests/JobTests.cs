@@ -199,6 +199,11 @@ public class JobTests
         Assert.NotEmpty(channels);
         Assert.Equal(channels.Select(c => c.Name), details.ChannelsCollection.Select(c => c.Name));
         await UntilAsync(async () => (await run.Setting()).StatGamesViewed == 1, "games viewed counted");
+
+        await ((NavigationPage)run.Container.Detail).PopAsync();
+        details.CountDownText = null;
+        await Task.Delay(1500);
+        Assert.Null(details.CountDownText); // the countdown stops with the page
     }
 
     [Fact]
@@ -223,6 +228,11 @@ public class JobTests
         details.WatchCommand.Execute(null);
         await Until(() => details.GameWatchText == "Add to Watching");
         await run.Toasted("Removed from Watching");
+        details.WatchCommand.Execute(null); // watched again, then removed again
+        await Until(() => details.GameWatchText == "Remove Watching");
+        Assert.True((await run.Get<GameManager>().Get(game)).Favourite);
+        details.WatchCommand.Execute(null);
+        await Until(() => details.GameWatchText == "Add to Watching");
         await ((NavigationPage)run.Container.Detail).PopAsync();
         await Until(() => run.Top.BindingContext == watching && !watching.GameCollection.Any());
         Assert.False((await run.Get<GameWatchManager>().GetGameWatchByGameId(game)).Watching);
@@ -371,7 +381,12 @@ public class JobTests
         Assert.Equal(Open, Games(main.GameCollection).Where(g => g.RowType == GameCoreRowType.Game).Select(g => g.GameId));
 
         CrossMauiMTAdmob.Current.GiveTestRewardedAd(earnsReward: true);
-        await run.Refreshed(() => Tap(run.Top, Row(main, 50006)));
+        Tap(run.Top, Row(main, 50006));
+        await Until(() => main.IsBusy && main.IsBusyLine1.Contains("App unlocked"));
+        await run.Pull(); // both ignored while the reward's refresh still runs
+        await run.Pull();
+        await Until(() => main.IsBusyProgressAmount == 1 && !main.IsBusy, what: "reward refresh");
+        Assert.Equal(2, (await run.Setting()).StatAppRefreshed);
         Assert.All(Games(main.GameCollection), g => Assert.Equal(GameCoreRowType.Game, g.RowType));
         Assert.NotEmpty(Row(main, 50006).ChannelsCollection);
         await run.Refreshed(() => { }, 20000); // the reward runs out

@@ -110,14 +110,23 @@ public class RuleTests : IClassFixture<RuleTests.App>
     [Theory]
     [InlineData(5)]
     [InlineData(-4)]
-    [InlineData(-99)] // the phone's own zone at that instant
+    [InlineData(-99)] // the phone's own zone at that instant, here India's half-hour one
     public void TimeZoneSettingShiftsGameTimes(int timezone)
     {
         var setting = new Setting { Timezone = timezone };
-        var offset = timezone == -99 ? (int)TimeZoneInfo.Local.GetUtcOffset(Noon).TotalHours : timezone;
-
-        Assert.Equal(offset, setting.GetBaseOffset(Noon));
-        Assert.Equal(Noon.AddHours(offset), Noon.WithSettingOffset(setting));
+        var offset = timezone == -99 ? 5.5 : timezone;
+        Environment.SetEnvironmentVariable("TZ", "Asia/Kolkata");
+        TimeZoneInfo.ClearCachedData();
+        try
+        {
+            Assert.Equal(offset, setting.GetBaseOffset(Noon));
+            Assert.Equal(Noon.AddHours(offset), Noon.WithSettingOffset(setting));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("TZ", "Etc/UTC");
+            TimeZoneInfo.ClearCachedData();
+        }
     }
 
     [Fact]

@@ -35,6 +35,8 @@ public class VmTranslateToAnimation : VmAnimationBase
 			AnimatedSubViewModel.CurrentPosition = new Point(lerpPosition.X, lerpPosition.Y);
 			t += 1.0f / animationSmoothness;
 		}
+
+		AnimatedSubViewModel.CurrentPosition = EndPosition;
 	}
 
 	protected override void ResetAnimation()

@@ -13,7 +13,7 @@ public class LanbelioApiClient
 {
     private const string UriString = @"https://sync-api.example:7161";
 
-    private readonly HttpClient _httpClient;
+    private HttpClient _httpClient;
 
     public SyncClient? SyncClient;
     public LogClient? LogClient;
@@ -29,14 +29,15 @@ public class LanbelioApiClient
     }
 
     /// <summary>
-    /// Rebuilds all three clients so none keeps using an earlier URL; a malformed url makes the Uri
-    /// constructor throw before any client is replaced.
+    /// Rebuilds the HttpClient (one that has sent a request cannot change its address) and all
+    /// three clients so none keeps using an earlier URL; a malformed url makes the Uri constructor
+    /// throw before any client is replaced.
     /// </summary>
     public void SetBase(string url)
     {
         DD.T($"LanbelioApiClient: Reset API: {url}");
 
-        _httpClient.BaseAddress = new Uri(url);
+        _httpClient = new HttpClient(new HttpClientHandler()) { BaseAddress = new Uri(url) };
         SyncClient = new SyncClient(_httpClient) { BaseUrl = url };
         SubscriptionClient = new SubscriptionClient(_httpClient) { BaseUrl = url };
         LogClient = new LogClient(_httpClient) { BaseUrl = url };

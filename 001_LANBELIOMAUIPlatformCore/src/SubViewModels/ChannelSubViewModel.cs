@@ -23,9 +23,9 @@ public class ChannelSubViewModel
 
         ChannelId = channel.ID;
 
-        var image = Regex.Replace(channel.Logo.ToLower(), ".gif", "");
-        image = Regex.Replace(image, ".jpg", "");
-        image = Regex.Replace(image, ".jpeg", "");
+        var image = Regex.Replace(channel.Logo.ToLower(), @"\.gif", "");
+        image = Regex.Replace(image, @"\.jpg", "");
+        image = Regex.Replace(image, @"\.jpeg", "");
         image = Regex.Replace(image, "-", "");
         _channelSource = image + "2x.png";
         _channelSourceSmall = "sm" + _channelSource;

@@ -190,7 +190,7 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
 
         /// <summary>
         /// Despite its name, this timer drives the countdown, ticking once a second from Init
-        /// onward.
+        /// onward while the page is shown.
         /// </summary>
         private readonly System.Timers.Timer _searchTimer = new System.Timers.Timer();
 
@@ -300,6 +300,18 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
 
         }
 
+        protected override void ViewIsAppearing(object sender, EventArgs e)
+        {
+            base.ViewIsAppearing(sender, e);
+            _searchTimer.Start();
+        }
+
+        protected override void ViewIsDisappearing(object sender, EventArgs e)
+        {
+            base.ViewIsDisappearing(sender, e);
+            _searchTimer.Stop();
+        }
+
         private async Task RefreshChannels()
         {
             await Game.ProcessChannelsFromCache(_gameChannelCache);
@@ -393,9 +405,7 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
                 }
 
                 await _gameWatchManager.SaveItemAsync(gameWatch);
-                // Cleared on every toggle of an existing record, including when Watching flips
-                // back to true.
-                game.Favourite = false;
+                game.Favourite = gameWatch.Watching;
             }
 
             await _gameManager.SaveItemAsync(game);
@@ -480,9 +490,8 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
 
             DD.DL(this, $"Create [Localised GMT] Calendar Entry at {gameDateLocal} with Alarm modified by {setting.AlertTimeBefore} at {gameDateLocal.AddMinutes(-AlertTimeSettingsToMinutes(setting.AlertTimeBefore))} [GMTOffsetFromSettings: {DateTime.Now}]");
 
-            // The stage name is appended in brackets only when it is not empty; a null stage name
-            // still passes the check and appends "()".
-            var description = $"https://www.fixtureguide.example - {Game.HomeTeamName} vs {Game.AwayTeamName} {Game.CompetitionName}{(Game.StageName != "" ? "(" + Game.StageName + ")" : "")}";
+            // The stage name is appended in brackets only when it is not null or empty.
+            var description = $"https://www.fixtureguide.example - {Game.HomeTeamName} vs {Game.AwayTeamName} {Game.CompetitionName}{(!string.IsNullOrEmpty(Game.StageName) ? "(" + Game.StageName + ")" : "")}";
 
             var intent = new Intent(Intent.ActionInsert, ContentUris.WithAppendedId(CalendarContract.Events.ContentUri, Game.GameId));
             // SetData replaces the URI built with the game id, so the insert targets the plain

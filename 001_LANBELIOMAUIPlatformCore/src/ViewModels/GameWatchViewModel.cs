@@ -297,9 +297,7 @@ public partial class GameWatchViewModel : BaseViewModel, IGameCommandHandler
         GameCollection.Clear();
 
 
-        // ConfigureAwait(false) means the rest of this method, including ParseGames and
-        // HideIsBusy, may continue off the UI thread.
-        var one = await _gameWatchManager.GetGameWatchesByFilter(_gameFilter).ConfigureAwait(false);
+        var one = await _gameWatchManager.GetGameWatchesByFilter(_gameFilter);
 
         await ParseGames(one);
 
@@ -386,8 +384,6 @@ public partial class GameWatchViewModel : BaseViewModel, IGameCommandHandler
             }
             else
             {
-                await _dialogService.DisplayToast("Unlock failed, please watch entire advert.", ToastDuration.Long,
-                    12);
                 var msg = "Unlock failed, please watch entire advert.";
                 await Refresh(msg);
             }

@@ -1102,6 +1102,7 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
 
             var sw = new Stopwatch();
             sw.Start();
+            var started = false;
 
             try
             {
@@ -1143,8 +1144,7 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
 
                 // Re-entry guard. It sits after the settings reload, so an overlapping call still
                 // refreshes _setting and the filter flags before it bails out; the finally block
-                // still runs on this early return, so it also clears _refreshing and hides the
-                // busy overlay while the first refresh is still working.
+                // leaves _refreshing and the busy overlay to the refresh that is still working.
                 if (_refreshing)
                 {
                     DD.T(this, "TX: Already refreshing, ignoring ...");
@@ -1154,17 +1154,15 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
                 // Cleared only in the finally block, so an exception anywhere below cannot leave
                 // refreshes permanently blocked.
                 _refreshing = true;
+                started = true;
 
                 DD.DL(this, "TX: Refresh started");
 
 
                 var partialStopwatch = Stopwatch.StartNew();
 
-                // UpdateGameFilter is async void and is not awaited. Its favourite-id lookups can
-                // complete after GetGamesByFilter has already read _gameFilter, and it replaces
-                // _gameFilter with a new instance, so any field set on the old instance before it
-                // returns can be lost.
-                UpdateGameFilter();
+                // Awaited, so the favourite-id lists and sport id are set before the games are read.
+                await UpdateGameFilter();
                 RefreshDateIcon();
                 partialStopwatch.Stop();
                 DD.DL($"TX: UpdateGameFilter and RefreshDateIcon took {partialStopwatch.ElapsedMilliseconds}ms");
@@ -1241,9 +1239,7 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
                 }
                 else
                 {
-                    // ConfigureAwait(false) means the code after this may run off the UI thread,
-                    // including the bound property setters and collection changes below.
-                    hasSynced = await SyncGamesData(forceRefresh).ConfigureAwait(false);
+                    hasSynced = await SyncGamesData(forceRefresh);
                 }
                 partialStopwatch.Stop();
                 DD.DL($"TX: SyncGamesData took {partialStopwatch.ElapsedMilliseconds}ms");
@@ -1270,7 +1266,7 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
                 // ShowNonLiveGames back on when checking for an empty result.
                 _gameFilter.ShowNonLiveGames = !(_setting.RemoveNonTvGames);
 
-                var games = await _gameManager.GetGamesByFilter(_gameFilter).ConfigureAwait(false);
+                var games = await _gameManager.GetGamesByFilter(_gameFilter);
                 IsBusyProgressAmount = 0.75;
                 await ParseGames(games);
 
@@ -1306,8 +1302,11 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
             }
             finally
             {
-                _refreshing = false;
-                HideIsBusy(true);
+                if (started)
+                {
+                    _refreshing = false;
+                    HideIsBusy(true);
+                }
                 DD.DL("TX: Refresh completed in " + sw.ElapsedMilliseconds.ToString()+"ms");
             }
         }
@@ -1410,7 +1409,7 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
                 MainThread.BeginInvokeOnMainThread(async () => { await _dialogService.DisplayToast("Please check your connection ...", ToastDuration.Long, 12); });
                 return false;
             }
-            await Task.Delay(100).ConfigureAwait(false);
+            await Task.Delay(100);
             IsBusyProgressAmount = 0.25;
             try
             {
@@ -1450,7 +1449,7 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
         /// Builds a fresh filter from the selected date, the enabled favourite lists and the chosen
         /// sport. Sportid -99 marks "no single sport"; a stored CurrentSportId of 0 maps to it.
         /// </summary>
-        private async void UpdateGameFilter()
+        private async Task UpdateGameFilter()
         {
 
             _gameFilter = new GameFilter();
@@ -1643,7 +1642,7 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
                     waitTimeCounter += 1;
                 }
                 _gameFilter.ShowNonLiveGames = true;
-                games = await _gameManager.GetGamesByFilter(_gameFilter).ConfigureAwait(false);
+                games = await _gameManager.GetGamesByFilter(_gameFilter);
 
                 // Still empty even with non-TV games included: show which filters are active.
                 // Games were found only because non-TV games were hidden, so show the general

@@ -291,7 +291,7 @@ public class SettingsViewModel : BaseViewModel
 	public ICommand SubscribeCommand => new Command(async () =>
 	{
 		var subs = await _subscriptionService.GetAvailableSubscriptions();
-		DD.DL("Found {subs.count} Subscriptions");
+		DD.DL($"Found {subs.Count()} Subscriptions");
 
 		foreach (var sub in subs)
 		{
