@@ -31,8 +31,7 @@ public class VmTranslateToAnimation : VmAnimationBase
 		{
 			await Task.Delay((int)(DurationMs / animationSmoothness));
 
-			var lerpPosition = Lerp(StartPosition, EndPosition, t);
-			AnimatedSubViewModel.CurrentPosition = new Point(lerpPosition.X, lerpPosition.Y);
+			AnimatedSubViewModel.CurrentPosition = Lerp(StartPosition, EndPosition, t);
 			t += 1.0f / animationSmoothness;
 		}
 

@@ -26,7 +26,7 @@ public partial class MainPage : ContentPage
 
             // Both children share the grid's single cell and later ones draw on top, so the
             // background image must stay first or it covers the icon and name.
-            Grid t = new Grid
+            Grid grid = new Grid
             {
                 Children =
                 {
@@ -45,8 +45,7 @@ public partial class MainPage : ContentPage
                     }
                 }
             };
-            var cell = new ViewCell { View = t };
-            return cell;
+            return new ViewCell { View = grid };
         }
     }
 }

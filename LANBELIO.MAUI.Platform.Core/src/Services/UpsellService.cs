@@ -33,18 +33,18 @@ namespace LANBELIO.MAUI.Platform.Core.Services
             // use.
             var reviewIntervalElapsed = DateTime.Now - setting.StatLastReviewAskedFor >= _reviewPromptInterval;
             var subscriptionPromptIntervalElapsed = DateTime.Now - setting.SDate >= _subscriptionInitialPromptInterval;
-            var sufficientAppReffreshes = setting.StatAppRefreshed >= _minAppRefreshesForReview;
+            var sufficientAppRefreshes = setting.StatAppRefreshed >= _minAppRefreshesForReview;
 
             // Reviews are asked only of subscribers, at least 15 days after SDate, 60 days after
             // the last ask, and after 100 app refreshes.
             var decision = isSubscribed &&
                    reviewIntervalElapsed &&
-                   sufficientAppReffreshes &&
+                   sufficientAppRefreshes &&
                    subscriptionPromptIntervalElapsed;
 
             DD.T($"[ShowReview] IsSubscribed: {isSubscribed}");
             DD.T($"[ShowReview] ReviewIntervalElapsed ({DateTime.Now - setting.StatLastReviewAskedFor} > {_reviewPromptInterval} days): {reviewIntervalElapsed}");
-            DD.T($"[ShowReview] SufficientAppRefreshes (>= {_minAppRefreshesForReview}): {sufficientAppReffreshes} (Current: {setting.StatAppRefreshed})");
+            DD.T($"[ShowReview] SufficientAppRefreshes (>= {_minAppRefreshesForReview}): {sufficientAppRefreshes} (Current: {setting.StatAppRefreshed})");
             DD.T($"[ShowReview] SubscriptionElapsed ({DateTime.Now - setting.SDate} > {_subscriptionInitialPromptInterval} days from SDate): {subscriptionPromptIntervalElapsed}");
             DD.T($"[ShowReview] Final Decision: {decision}");
 

@@ -130,7 +130,7 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
         }
 
         /// <summary>
-        /// Starts visible; Init hides it only for games with GameTypeId 3.
+        /// Starts visible; Init hides it only for NoneTeam games.
         /// </summary>
         private bool _vsVisible = true;
 
@@ -189,10 +189,9 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
         }
 
         /// <summary>
-        /// Despite its name, this timer drives the countdown, ticking once a second from Init
-        /// onward while the page is shown.
+        /// Drives the countdown, ticking once a second from Init onward while the page is shown.
         /// </summary>
-        private readonly System.Timers.Timer _searchTimer = new System.Timers.Timer();
+        private readonly System.Timers.Timer _countdownTimer = new System.Timers.Timer();
 
         private readonly GameChannelCache _gameChannelCache;
         private readonly GameManager _gameManager;
@@ -245,7 +244,7 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
                 // non-negative and shows "GMT +0".
                 TzText = $"GMT {(tzOffset < 0 ? "-" : "+")}{Math.Abs(tzOffset)}";
                 
-                if (Game.GameTypeId == 3)
+                if (Game.GameTypeId == (int)GameTypeId.NoneTeam)
                 {
                     VsVisible = false;
                 }
@@ -303,13 +302,13 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
         protected override void ViewIsAppearing(object sender, EventArgs e)
         {
             base.ViewIsAppearing(sender, e);
-            _searchTimer.Start();
+            _countdownTimer.Start();
         }
 
         protected override void ViewIsDisappearing(object sender, EventArgs e)
         {
             base.ViewIsDisappearing(sender, e);
-            _searchTimer.Stop();
+            _countdownTimer.Stop();
         }
 
         private async Task RefreshChannels()
@@ -327,10 +326,10 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
         /// </summary>
         private void CreateCountdownTimer()
         {
-            _searchTimer.Elapsed += OnTimedEvent;
-            _searchTimer.Interval = 1000;
-            _searchTimer.AutoReset = true; // Takes care of it repeating
-            _searchTimer.Enabled = true;
+            _countdownTimer.Elapsed += OnTimedEvent;
+            _countdownTimer.Interval = 1000;
+            _countdownTimer.AutoReset = true; // Takes care of it repeating
+            _countdownTimer.Enabled = true;
         }
 
         /// <summary>
@@ -498,10 +497,10 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
             // events URI.
             intent.SetData(CalendarContract.Events.ContentUri);
 
-            intent.PutExtra("beginTime", CurrentTimeMillis(gameDateLocal));
+            intent.PutExtra("beginTime", ToUnixTimeMillis(gameDateLocal));
             // Duration for 2 Hours
 
-            intent.PutExtra("endTime", CurrentTimeMillis(gameDateLocal.AddHours(2)));
+            intent.PutExtra("endTime", ToUnixTimeMillis(gameDateLocal.AddHours(2)));
             intent.PutExtra("allDay", false);
             // Channel names joined by commas stand in for the event location.
             intent.PutExtra("eventLocation", string.Join(", ", GetChannelNames(Game)));
@@ -510,9 +509,9 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
 
             var eventName = Game.HomeTeamName + " vs " + Game.AwayTeamName;
 
-            if (Game.GameTypeId == 3)
+            if (Game.GameTypeId == (int)GameTypeId.NoneTeam)
             {
-                // For GameTypeId 3 the fixture text replaces the home-vs-away title, matching the
+                // For NoneTeam games the fixture text replaces the home-vs-away title, matching the
                 // hidden "vs" on screen.
                 eventName = Game.FixtureText;
             }
@@ -534,12 +533,11 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
             Microsoft.Maui.ApplicationModel.Platform.CurrentActivity.StartActivity(intent);
         }
 
-        private static readonly DateTime Jan1st1970 = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-        public static long CurrentTimeMillis(DateTime date)
+        public static long ToUnixTimeMillis(DateTime date)
         {
             // Milliseconds since the Unix epoch as Android expects; a local DateTime is shifted to
             // UTC first, so 1970-01-01 00:00:01 UTC gives 1000.
-            return (long) (date.ToUniversalTime() - Jan1st1970).TotalMilliseconds;
+            return (long) (date.ToUniversalTime() - DateTime.UnixEpoch).TotalMilliseconds;
         }
 
         #endregion

@@ -297,9 +297,9 @@ public partial class GameWatchViewModel : BaseViewModel, IGameCommandHandler
         GameCollection.Clear();
 
 
-        var one = await _gameWatchManager.GetGameWatchesByFilter(_gameFilter);
+        var gameWatches = await _gameWatchManager.GetGameWatchesByFilter(_gameFilter);
 
-        await ParseGames(one);
+        await ParseGames(gameWatches);
 
         // The busy overlay is hidden only when a message was passed, which is the path used after
         // an advert; a plain refresh leaves it as it is.

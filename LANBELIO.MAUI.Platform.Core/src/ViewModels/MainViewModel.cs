@@ -1049,18 +1049,18 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
 
             // Grouping uses the setting-adjusted time, so a game near midnight lands on the user's
             // local day rather than the stored one.
-            var gametimes = games.Select(x => new { x = x, dt = x.GameDateTime.WithSettingOffset(_setting) })
-            .GroupBy(x2 => new { x2.dt.Date }, x2 => x2.x)
+            var gametimes = games.Select(game => new { game, dt = game.GameDateTime.WithSettingOffset(_setting) })
+            .GroupBy(gameTime => new { gameTime.dt.Date }, gameTime => gameTime.game)
             .Select(g => new
             {
-                DateOnly = g.Key,
+                Day = g.Key,
             });
 
 
 
             foreach (var date in gametimes)
             {
-                var dt = date.DateOnly.Date;
+                var dt = date.Day.Date;
 
                 DateSelectCollection.Add(new DateSelectSubViewModel
                 {
@@ -1337,7 +1337,7 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
                 // Convert.ToSingle uses the current culture, so a version string with more than
                 // one dot, or a culture with a comma decimal separator, throws and this returns
                 // false.
-                var ver = await _syncManager.CheckVersion(Convert.ToSingle(currentVersion));
+                await _syncManager.CheckVersion(Convert.ToSingle(currentVersion));
 
                 return true;
             }
@@ -1417,8 +1417,7 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
                 // _timeoutSecs is 300, so the sync is cancelled after five minutes.
                 cts.CancelAfter(TimeSpan.FromSeconds(_timeoutSecs));
 
-                var result = await _syncManager.SyncData(forceRefresh, cts.Token);
-                return result;
+                return await _syncManager.SyncData(forceRefresh, cts.Token);
 
             }
             catch (TaskCanceledException taskCanceledException)
@@ -1469,29 +1468,24 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
 
             if (FavSportFilterOn)
             {
-                var sportsIDs = await _sportManager.GetSportsFavouriteId();
-                _gameFilter.Sportidlist = sportsIDs;
+                _gameFilter.Sportidlist = await _sportManager.GetSportsFavouriteId();
             }
 
 
             if (FavTeamFilterOn)
             {
-                var teamIDs = await _teamManager.GetTeamsFavouriteIDs();
-                _gameFilter.Teamidlist = teamIDs;
+                _gameFilter.Teamidlist = await _teamManager.GetTeamsFavouriteIDs();
             }
 
 
             if (FavCompetitionFilterOn)
             {
-                var compIds = await _compManager.GetCompetitionsFavouriteId();
-
-                _gameFilter.Competitionidlist = compIds;
+                _gameFilter.Competitionidlist = await _compManager.GetCompetitionsFavouriteId();
             }
 
             if (FavChannelFilterOn)
             {
-                var chanIds = await _channelManager.GetChannelsFavouriteID();
-                _gameFilter.Channelidlist = chanIds;
+                _gameFilter.Channelidlist = await _channelManager.GetChannelsFavouriteID();
             }
 
             if (_selectedSportId != 0)
@@ -1513,15 +1507,15 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
         {
             SportCollection.Clear();
 
-            for (int count = 0; count <= AppInfo.Current.MaxSportId; count++)
+            for (int sportId = 0; sportId <= AppInfo.Current.MaxSportId; sportId++)
             {
-                SportCachedData sport = _sportManager.GetSportData(count);
+                SportCachedData sport = _sportManager.GetSportData(sportId);
                 if (sport != null)
                 {
                     SportCollection.Add(new SportSubViewModel
                         {
                             Image = sport.ListingVertPath,
-                            Id = count,
+                            Id = sportId,
                             Name = sport.SportName
                         }
                     );
@@ -1624,12 +1618,12 @@ namespace LANBELIO.MAUI.Platform.Core.ViewModels
             if (GameCollection.Count == 0)
             {
                 //There is potential for a bit of delay here (so just wait a few seconds before action)
-                string nofo = "Normal System Delay";
+                string waitReason = "Normal System Delay";
                 if (await _syncManager.IsFirstEverSyncAsync())
                 {
-                    nofo = "Sync Process";
+                    waitReason = "Sync Process";
                 }
-                IsBusyLine1 = $"Checking for {nofo}";
+                IsBusyLine1 = $"Checking for {waitReason}";
                 IsBusyLine2 = $"Please wait ...";
                 var waitTimeCounter = 0;
                 while (waitTimeCounter < 12 && 

@@ -282,7 +282,7 @@ public class SettingsViewModel : BaseViewModel
 		CrossMauiMTAdmob.Current.Reset();
 		var setting = await _settingManager.GetSetting();
 		setting.ShownAdsConsent = false;
-		var dp = await _settingManager.Update(setting);
+		await _settingManager.Update(setting);
 
 		await _dialogService.DisplayToast("Ads Consent Reset", ToastDuration.Long, 12);
 		DD.DL("Consent Reset");
