@@ -11,7 +11,7 @@ namespace LANBELIO.MAUI.Platform.Core.Database;
 /// </summary>
 public class CoreDatabaseService : ICoreDatabaseService
 {
-    protected SQLiteAsyncConnection me;
+    protected SQLiteAsyncConnection connection;
 
     public string DbPath { get; private set; }
 
@@ -30,17 +30,17 @@ public class CoreDatabaseService : ICoreDatabaseService
             DD.T("DBPATH: " + DbPath);
             DD.T("--------------------------");
 
-            me = new SQLiteAsyncConnection(DbPath);
+            connection = new SQLiteAsyncConnection(DbPath);
             // Tables are created synchronously with Wait so the constructor only returns once
             // every table exists; CreateTableAsync also adds missing columns to existing tables.
-            me.CreateTableAsync<Channel>().Wait();
-            me.CreateTableAsync<Competition>().Wait();
-            me.CreateTableAsync<Game>().Wait();
-            me.CreateTableAsync<GameChannel>().Wait();
-            me.CreateTableAsync<GameWatch>().Wait();
-            me.CreateTableAsync<Setting>().Wait();
-            me.CreateTableAsync<Sport>().Wait();
-            me.CreateTableAsync<Team>().Wait();
+            connection.CreateTableAsync<Channel>().Wait();
+            connection.CreateTableAsync<Competition>().Wait();
+            connection.CreateTableAsync<Game>().Wait();
+            connection.CreateTableAsync<GameChannel>().Wait();
+            connection.CreateTableAsync<GameWatch>().Wait();
+            connection.CreateTableAsync<Setting>().Wait();
+            connection.CreateTableAsync<Sport>().Wait();
+            connection.CreateTableAsync<Team>().Wait();
         }
         catch (Exception e)
         {
@@ -59,55 +59,55 @@ public class CoreDatabaseService : ICoreDatabaseService
     {
         // Only builds the query; nothing touches the database until a terminal call such as
         // ToListAsync runs.
-        return me.Table<T>();
+        return connection.Table<T>();
     }
 
     public Task<List<T>> GetItemsAsync<T>() where T : class, IDatabaseEntity, new()
     {
-        return me.Table<T>().ToListAsync();
+        return connection.Table<T>().ToListAsync();
     }
 
     public Task<T> GetItemAsync<T>(int id) where T : class, IDatabaseEntity, new()
     {
-        return me.Table<T>().Where(i => i.ID == id).FirstOrDefaultAsync();
+        return connection.Table<T>().Where(i => i.ID == id).FirstOrDefaultAsync();
     }
 
 
     public Task<int> CountAsync<T>() where T : class, IDatabaseEntity, new()
     {
-        return me.Table<T>().CountAsync();
+        return connection.Table<T>().CountAsync();
     }
 
 
     public Task<int> CountAsync<T>(Expression<Func<T, bool>> predicate) where T : class, IDatabaseEntity, new()
     {
-        return me.Table<T>().CountAsync(predicate);
+        return connection.Table<T>().CountAsync(predicate);
     }
 
     public Task<int> InsertItemAsync<T>(T item) where T : class, IDatabaseEntity, new()
     {
-        return me.InsertAsync(item);
+        return connection.InsertAsync(item);
     }
 
     public Task<int> InsertItemsAsync<T>(IEnumerable<T> items) where T : class, IDatabaseEntity, new()
     {
-        return me.InsertAllAsync(items);
+        return connection.InsertAllAsync(items);
     }
 
 
     public Task<int> UpdateItemAsync<T>(T item) where T : class, IDatabaseEntity, new()
     {
-        return me.UpdateAsync(item);
+        return connection.UpdateAsync(item);
     }
 
     public Task<int> UpdateItemsAsync<T>(IEnumerable<T> items) where T : class, IDatabaseEntity, new()
     {
-        return me.UpdateAllAsync(items);
+        return connection.UpdateAllAsync(items);
     }
 
     public Task<int> UpdateAllAsync<T>(IEnumerable<T> items) where T : class, IDatabaseEntity, new()
     {
-        return me.UpdateAllAsync(items);
+        return connection.UpdateAllAsync(items);
     }
 
     /// <summary>
@@ -117,13 +117,13 @@ public class CoreDatabaseService : ICoreDatabaseService
     public Task<int> SaveItemAsync<T>(T item) where T : class, IDatabaseEntity, new()
     {
         if (item.ID != 0)
-            return me.UpdateAsync(item);
-        return me.InsertAsync(item);
+            return connection.UpdateAsync(item);
+        return connection.InsertAsync(item);
     }
 
     public Task<int> DeleteItemAsync<T>(T item) where T : class, IDatabaseEntity, new()
     {
-        return me.DeleteAsync(item);
+        return connection.DeleteAsync(item);
     }
 
     public async Task<int> DeleteItemByIdAsync<T>(int id) where T : class, IDatabaseEntity, new()
@@ -131,7 +131,7 @@ public class CoreDatabaseService : ICoreDatabaseService
         var item = await GetItemAsync<T>(id);
         if (item != null)
         {
-            return await me.DeleteAsync(item);
+            return await connection.DeleteAsync(item);
         }
 
         // Returns -1 when no row has this id, distinct from the 0 rows a failed delete would
@@ -144,41 +144,40 @@ public class CoreDatabaseService : ICoreDatabaseService
     {
         // Drop then create leaves an empty table with the current schema; reversing the order
         // would leave no table.
-        await me.DropTableAsync<T>();
-        await me.CreateTableAsync<T>();
+        await connection.DropTableAsync<T>();
+        await connection.CreateTableAsync<T>();
     }
 
     public async Task<int> ScalarIntAsync(string sql)
     {
-        var i = await me.ExecuteScalarAsync<int>(sql);
-        return i;
+        return await connection.ExecuteScalarAsync<int>(sql);
     }
 
     public Task<List<T>> SqlQuery<T>(string sql) where T : class, new()
     {
-        return me.QueryAsync<T>(sql);
+        return connection.QueryAsync<T>(sql);
     }
 
     public Task<T> FindAsync<T>(Expression<Func<T, bool>> predicate) where T : class, new()
     {
-        return me.Table<T>().Where(predicate).FirstOrDefaultAsync();
+        return connection.Table<T>().Where(predicate).FirstOrDefaultAsync();
     }
 
     public Task<List<T>> GetAsync<T>(Expression<Func<T, bool>> predicate) where T : class, new()
     {
-        return me.Table<T>().Where(predicate).ToListAsync();
+        return connection.Table<T>().Where(predicate).ToListAsync();
     }
 
     public Task<List<T>> GetAsync<T>(int skip, int take) where T : class, new()
     {
-        return me.Table<T>()
+        return connection.Table<T>()
             .Skip(skip).Take(take)
             .ToListAsync();
     }
 
     public Task<List<T>> GetAsync<T>(Expression<Func<T, bool>> predicate, int skip, int take) where T : class, new()
     {
-        return me.Table<T>().Where(predicate)
+        return connection.Table<T>().Where(predicate)
             .Skip(skip).Take(take)
             .ToListAsync();
     }
@@ -207,6 +206,6 @@ public class CoreDatabaseService : ICoreDatabaseService
     /// </summary>
     public async Task RunInTransactionAsync(Action<SQLiteConnection> action)
     {
-        await me.RunInTransactionAsync(action);
+        await connection.RunInTransactionAsync(action);
     }
 }

@@ -37,14 +37,12 @@ namespace LANBELIO.MAUI.Platform.Core.Managers
         {
             // Uses the same favourite-and-active rule as GetChannelsFilter(true), so the count
             // matches that list's length.
-            var c = await CountAsync(t => t.Favourite && t.Status == 1);
-            return c;
+            return await CountAsync(t => t.Favourite && t.Status == 1);
         }
 
         public async Task<List<int>> GetChannelsFavouriteID()
         {
-            var c = (await GetItemsAsync(t => (t.Favourite && t.Status == 1))).Select(x => x.ID).ToList();
-            return c;
+            return (await GetItemsAsync(t => (t.Favourite && t.Status == 1))).Select(x => x.ID).ToList();
         }
     }
 }

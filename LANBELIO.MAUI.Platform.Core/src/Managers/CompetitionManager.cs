@@ -43,15 +43,13 @@ namespace LANBELIO.MAUI.Platform.Core.Managers
         public async Task<int> GetCompetitionsFavouriteCount()
         {
             // Keeps the same three conditions as the favourites list so count and list agree.
-            var c = await CountAsync(t => t.Favourite && t.SportId <= LANBELIO.MAUI.Platform.Core.Shared.AppInfo.Current.MaxSportId && t.Status == 1);
-            return c;
+            return await CountAsync(t => t.Favourite && t.SportId <= LANBELIO.MAUI.Platform.Core.Shared.AppInfo.Current.MaxSportId && t.Status == 1);
         }
         public async Task<List<int>> GetCompetitionsFavouriteId()
         {
             // Ids come back in storage order, not sorted by Name.
-            var f = (await GetItemsAsync(t => (t.Favourite && t.SportId <= LANBELIO.MAUI.Platform.Core.Shared.AppInfo.Current.MaxSportId
+            return (await GetItemsAsync(t => (t.Favourite && t.SportId <= LANBELIO.MAUI.Platform.Core.Shared.AppInfo.Current.MaxSportId
                 && t.Status == 1))).Select(x => x.ID).ToList();
-            return f;
         }
     }
 

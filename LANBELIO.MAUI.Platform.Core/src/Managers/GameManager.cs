@@ -124,16 +124,16 @@ namespace LANBELIO.MAUI.Platform.Core.Managers
             // Uses local time while GetGamesByFilterNew compares against UTC. Games more than 7
             // days before now are deleted one at a time, and the number deleted is returned.
             DateTime deleteDate = DateTime.Now.AddDays(-7);
-            var allgames = await GetItemsAsync(x => x.GameDateTime < deleteDate);
+            var oldGames = await GetItemsAsync(x => x.GameDateTime < deleteDate);
             DD.DL("Delete Started");
-            foreach (var game in allgames)
+            foreach (var game in oldGames)
             {
                 DD.DL($"Deleting: {game.HomeTeamName} vs {game.AwayTeamName} on {game.GameDateTime}");
                 await DeleteItemAsync(game);
             }
 
             DD.DL("Delete Ended");
-            return allgames.Count();
+            return oldGames.Count();
         }
 
         /// <summary>
@@ -155,13 +155,13 @@ namespace LANBELIO.MAUI.Platform.Core.Managers
 
             if (gameFilter.Gamestart != null)
             {
-                gamestart = (DateTime)gameFilter.Gamestart;
+                gamestart = gameFilter.Gamestart;
                 DD.DL($"[FilterGameList: GameStart]: {gameFilter.Gamestart} > {gamestart} GMT");
             }
 
             if (gameFilter.Gameend != null)
             {
-                gameEnd = (DateTime)gameFilter.Gameend;
+                gameEnd = gameFilter.Gameend;
                 DD.DL($"[FilterGameList: GameEnd]: {gameFilter.Gameend} > {gameEnd} GMT");
             }
 
@@ -229,18 +229,18 @@ namespace LANBELIO.MAUI.Platform.Core.Managers
                                 {
                                     if (gameFilter.Channelidlist != null)
                                     {
-                                        var bro = false;
+                                        var hasListedChannel = false;
                                         // A game passes when at least one of its channels is in
                                         // the list. If the list is empty, every game is dropped.
                                         foreach (int channelid in game.GetChannels())
                                         {
                                             if (gameFilter.Channelidlist.Contains(channelid))
                                             {
-                                                bro = true;
+                                                hasListedChannel = true;
                                             }
                                         }
 
-                                        if (!bro) continue;
+                                        if (!hasListedChannel) continue;
                                     }
 
                                     if (gameFilter.Sportidlist == null || gameFilter.Sportidlist.Contains(game.SportId) ||

@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 namespace LANBELIO.MAUI.Platform.Core.Managers
 {
     /// <summary>
-    /// Holds only a service address; the shown code makes no requests.
+    /// Holds only a service address; nothing in the app makes requests with it.
     /// </summary>
     public class LANBELIOWebServiceIap
     {
@@ -16,7 +16,7 @@ namespace LANBELIO.MAUI.Platform.Core.Managers
     public class LANBELIOWebService
     {
         /// <summary>
-        /// Unit is not stated; the shown code neither sets nor reads this value.
+        /// Unit is not stated; nothing in the app sets or reads this value.
         /// </summary>
         public int Timeout { get; set; }
         public string Url { get; set; }

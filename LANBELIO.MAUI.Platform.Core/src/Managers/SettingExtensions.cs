@@ -17,8 +17,7 @@ namespace LANBELIO.MAUI.Platform.Core.Managers
                 var utcTime = utcDateTime.HasValue? utcDateTime.Value: DateTime.UtcNow;
                 var timeZone = TimeZoneInfo.Local;
                 // Fractional zones keep their half hours, so +5:30 gives 5.5 and -3:30 gives -3.5.
-                var utcoffset = timeZone.GetUtcOffset(utcTime).TotalHours;
-                return utcoffset;
+                return timeZone.GetUtcOffset(utcTime).TotalHours;
                 
             }
             return setting.Timezone;

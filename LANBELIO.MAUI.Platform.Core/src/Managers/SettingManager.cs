@@ -48,7 +48,7 @@ namespace LANBELIO.MAUI.Platform.Core.Managers
                 defaultsetting.FavCompetitionOn = 0;
                 defaultsetting.FavTeamOn = 0;
                 // -99 means the device's local offset is used; see GetBaseOffset.
-                defaultsetting.Timezone = -99; //AutoSentinel
+                defaultsetting.Timezone = -99;
                 defaultsetting.AlertTimeBefore = 1;
                 defaultsetting.GameCoreDisplayType = 1;
                 defaultsetting.CoreSizeMode = 1;

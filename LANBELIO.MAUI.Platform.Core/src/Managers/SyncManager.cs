@@ -139,8 +139,8 @@ public class SyncManager
 
 		// Ready when the last sync is over two hours old; for example, a LastSync at 09:00 UTC
 		// makes it ready from just after 11:00 UTC.
-		var lastSync = DateTime.UtcNow.AddHours(-syncGapHours);
-		if (setting.LastSync < lastSync)
+		var syncCutoff = DateTime.UtcNow.AddHours(-syncGapHours);
+		if (setting.LastSync < syncCutoff)
 		{
 			Console.WriteLine($"[SyncData] Ready");
 			return true;

@@ -18,13 +18,13 @@ public class TeamManager : BaseManager<Team>
     {
         // Loads the whole Team table and filters in memory, so the cost grows with the table size.
         var teams = await GetItemsAsync();
-        IEnumerable<Team> team;
+        IEnumerable<Team> filteredTeams;
         if (favouritesonly)
-            team = teams.Where(t => t.Favourite == true && t.Status == 1 && t.SportId <= AppInfo.Current.MaxSportId);
+            filteredTeams = teams.Where(t => t.Favourite == true && t.Status == 1 && t.SportId <= AppInfo.Current.MaxSportId);
         else
-            team = teams.Where(t =>  t.Status == 1 && t.SportId <= AppInfo.Current.MaxSportId) ;
+            filteredTeams = teams.Where(t =>  t.Status == 1 && t.SportId <= AppInfo.Current.MaxSportId) ;
 
-        return team.OrderBy(t => t.Name).ToList();
+        return filteredTeams.OrderBy(t => t.Name).ToList();
     }
     public async Task<bool> IsTeamAFavourite(int TeamId)
     {
