@@ -11,15 +11,10 @@ namespace Syncfusion.Maui.ListView
 
     public class ItemTappedEventArgs : EventArgs
     {
-        public ItemTappedEventArgs(object dataItem, int itemIndex)
-        {
-            DataItem = dataItem;
-            ItemIndex = itemIndex;
-        }
+        public ItemTappedEventArgs(object dataItem) => DataItem = dataItem;
 
         /// <summary>The tapped row's item from ItemsSource.</summary>
         public object DataItem { get; }
-        public int ItemIndex { get; }
     }
 
     public class SfListView : Microsoft.Maui.Controls.ListView
@@ -41,7 +36,7 @@ namespace Syncfusion.Maui.ListView
 
         public SfListView()
         {
-            base.ItemTapped += (_, e) => ItemTapped?.Invoke(this, new ItemTappedEventArgs(e.Item, e.ItemIndex));
+            base.ItemTapped += (_, e) => ItemTapped?.Invoke(this, new ItemTappedEventArgs(e.Item));
         }
 
         /// <summary>Raised when a row is tapped, with the row's item as DataItem.</summary>
